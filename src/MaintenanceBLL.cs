@@ -310,7 +310,7 @@ namespace PropertyExpress.Site.Business
         {
             try
             {
-                return _dal.UpdateEstate(purpose_id, desc);
+                return _dal.UpdatePurpose(purpose_id, desc);
             }
             catch (Exception ex)
             {
