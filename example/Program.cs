@@ -45,7 +45,8 @@ int ad = LastId(PrintTable("Seller's advertisements for sale", adv.RetrieveAdvBy
 Print("Add image", ImageGalleryBLL.Instance.AddImage(ad, "/images/9-river-rd.jpg"));
 PrintTable("Images", ImageGalleryBLL.Instance.RetrieveImageByAdv(ad));
 Print("View", adv.IncreaseAdvViewCount(ad));
-Print("Views of " + adv.RetrieveAdvByid(ad).ADDRESS, adv.RetrieveAdvByid(ad).VIEW_COUNT);
+var viewed = adv.RetrieveAdvByid(ad);
+Print("Views of " + viewed.ADDRESS, viewed.VIEW_COUNT);
 PrintTable("Search: estate, 100000 to 200000", adv.SearchAdvByCriteria(estate, 100000m, 200000m));
 PrintTable("Search: for sale, 2 to 4 bedrooms", adv.GetAdvByCriteria(forSale, propertyType, estate, 0m, 1000000m, 0m, 500m, 2, 4, 0, 9));
 PrintTable("Most viewed this month", adv.GetTop10MostViewAds(DateTime.Now.AddMonths(-1), DateTime.Now).Tables[0]);
@@ -53,4 +54,5 @@ PrintTable("Most viewed this month", adv.GetTop10MostViewAds(DateTime.Now.AddMon
 Print("Feedback by buyer", FeedbackBLL.Instance.AddNewFeedback(ad, "buyer", "Is parking included?"));
 PrintTable("Feedback", FeedbackBLL.Instance.SelectFeedbackByAdv(ad));
 RatingBLL.Instance.AddRating(ad, 4, "buyer");
-Print("Star total of " + adv.RetrieveAdvByid(ad).ADDRESS, adv.RetrieveAdvByid(ad).TOTAL_STAR);
+var rated = adv.RetrieveAdvByid(ad);
+Print("Star total of " + rated.ADDRESS, rated.TOTAL_STAR);
