@@ -72,8 +72,7 @@ namespace PropertyExpress.Site.Business
             try
             {
                 var userId = _acctDAL.GetMembership(userName);
-                _fbDAL.DeleteFb(feedback_id);
-                return true;
+                return _fbDAL.DeleteFb(feedback_id, userId.UserId);
             }
             catch (Exception ex)
             {

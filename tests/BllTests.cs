@@ -323,6 +323,8 @@ namespace PropertyExpress.Tests
             var row = feedback.SelectFeedbackByAdv(id).Rows.Cast<DataRow>().Single();
             Assert.Equal("Is it still free?", row["DESCRIPTION"]);
             Assert.Equal(new[] { (int)row["FEEDBACK_ID"] }, Ids(feedback.SelectFeebackByUsr(userName), "FEEDBACK_ID"));
+            Assert.False(feedback.DeleteFeedback(id, NewUser(), (int)row["FEEDBACK_ID"]));
+            Assert.Single(feedback.SelectFeedbackByAdv(id).Rows);
             Assert.True(feedback.DeleteFeedback(id, userName, (int)row["FEEDBACK_ID"]));
             Assert.Empty(feedback.SelectFeedbackByAdv(id).Rows);
         }

@@ -14,9 +14,10 @@ namespace PropertyExpress.Site.Infra
             return DalHelper.Add(new FEEDBACK { ADV_ID = adv_id, USER_ID = userId, DESCRIPTION = description, FEEDBACK_DATE = feedbackDate, IS_READ = isRead });
         }
 
-        public bool DeleteFb(int feedback_id)
+        public bool DeleteFb(int feedback_id, Guid userId)
         {
-            return DalHelper.Remove<FEEDBACK>(feedback_id);
+            var row = DalHelper.Find<FEEDBACK>(feedback_id);
+            return row != null && row.USER_ID == userId && DalHelper.Remove<FEEDBACK>(feedback_id);
         }
 
         public DataTable SelectFbByAdv(int adv_id)
