@@ -53,14 +53,14 @@ namespace PropertyExpress.Site.Infra
         }
 
         /// <summary>
-        /// Deletes the row with the given key; false when the key is unknown
+        /// Deletes the row with the given key; false when the key is unknown or the row fails the condition
         /// </summary>
-        public static bool Remove<T>(object id) where T : class
+        public static bool Remove<T>(object id, Func<T, bool> condition = null) where T : class
         {
             using (var db = Db.Instance.GetContext())
             {
                 var row = db.Set<T>().Find(id);
-                if (row == null)
+                if (row == null || (condition != null && !condition(row)))
                 {
                     return false;
                 }

@@ -16,8 +16,7 @@ namespace PropertyExpress.Site.Infra
 
         public bool DeleteFb(int feedback_id, Guid userId)
         {
-            var row = DalHelper.Find<FEEDBACK>(feedback_id);
-            return row != null && row.USER_ID == userId && DalHelper.Remove<FEEDBACK>(feedback_id);
+            return DalHelper.Remove<FEEDBACK>(feedback_id, m => m.USER_ID == userId);
         }
 
         public DataTable SelectFbByAdv(int adv_id)
