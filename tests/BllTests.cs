@@ -13,7 +13,7 @@ using Xunit;
 namespace PropertyExpress.Tests
 {
     /// <summary>
-    /// One test a job of shared/JOBS.md through the BLL singletons, on a fresh SQLite file
+    /// Tests of every public call of the BLL singletons, on a fresh SQLite file
     /// </summary>
     public class BllTests
     {
@@ -78,21 +78,21 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job01_PropertyTypes()
+        public void PropertyTypes()
         {
             CheckLookup("PROPERTY_TYPE_ID", Maintenance.AddNewPropertyType, Maintenance.UpdatePropertyType, Maintenance.DeletePropertyType,
                 id => Maintenance.GetPropertyTypeById(id)?.DESCRIPTION, Maintenance.GetAllPropertyType, Maintenance.GetAllActivePropertyType);
         }
 
         [Fact]
-        public void Job02_Estates()
+        public void Estates()
         {
             CheckLookup("ESTATE_ID", Maintenance.AddNewEstate, Maintenance.UpdateEstate, Maintenance.DeleteEstate,
                 id => Maintenance.GetEstateById(id)?.DESCRIPTION, Maintenance.GetAllEstate, Maintenance.GetAllActiveEstate);
         }
 
         [Fact]
-        public void Job03_Purposes()
+        public void Purposes()
         {
             CheckLookup("PURPOSE_ID", Maintenance.AddNewPurpose, Maintenance.UpdatePurpose, Maintenance.DeletePurpose,
                 id => Maintenance.GetPurposeById(id)?.DESCRIPTION, Maintenance.GetAllPurpose, Maintenance.GetAllActivePurpose);
@@ -100,7 +100,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job04_RoomTypes()
+        public void RoomTypes()
         {
             Assert.True(Maintenance.AddNewPropertyType("House"));
             int house = IdOf(Maintenance.GetAllPropertyType(), "PROPERTY_TYPE_ID", "House");
@@ -116,7 +116,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job05_MaintenanceLooksUpUserById()
+        public void MaintenanceLooksUpUserById()
         {
             var userName = NewUser();
             var userId = UserId(userName);
@@ -126,7 +126,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job06_RegisterRefusesTakenName()
+        public void RegisterRefusesTakenName()
         {
             var userName = NewUser();
             Assert.Equal("Lee", Account.GetProfileByUserName(userName).LastName);
@@ -139,7 +139,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job07_LookUpUserByName()
+        public void LookUpUserByName()
         {
             var userName = NewUser();
             Assert.True(Account.IsUserExist(userName));
@@ -155,7 +155,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job08_ChangeAccount()
+        public void ChangeAccount()
         {
             var userName = NewUser();
             Assert.True(Account.UpdateUserAccount(userName, "Bo", "Kim", "M", "555-0199", false));
@@ -174,7 +174,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job09_Roles()
+        public void Roles()
         {
             var userName = NewUser();
             Assert.True(Account.AddUserToRole(userName, "Admin"));
@@ -185,7 +185,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job10_AllUsers()
+        public void AllUsers()
         {
             var userName = NewUser();
             var row = Account.GetAllUsers().Rows.Cast<DataRow>().Single(r => (string)r["UserName"] == userName);
@@ -194,7 +194,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job11_DeleteUser()
+        public void DeleteUser()
         {
             var userName = NewUser();
             Assert.True(Account.DeleteUser(userName));
@@ -204,7 +204,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job12_PostAdvertisement()
+        public void PostAdvertisement()
         {
             var userId = UserId(NewUser());
             int id = PostAd(userId, Adv.GetForRentPurpose(), 3, 1500m);
@@ -215,7 +215,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job13_UpdateAdvertisement()
+        public void UpdateAdvertisement()
         {
             var userId = UserId(NewUser());
             int id = PostAd(userId, Adv.GetForSalePurpose(), 3, 200000m);
@@ -229,7 +229,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job14_DeleteAdvertisement()
+        public void DeleteAdvertisement()
         {
             int id = PostAd(UserId(NewUser()), Adv.GetForSalePurpose(), 3, 1m);
             Assert.True(Adv.DeleteAdv(id));
@@ -238,7 +238,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job15_ViewAdvertisement()
+        public void ViewAdvertisement()
         {
             int id = PostAd(UserId(NewUser()), Adv.GetForSalePurpose(), 3, 1m);
             Assert.True(Adv.IncreaseAdvViewCount(id));
@@ -248,7 +248,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job16_ListAdvertisements()
+        public void ListAdvertisements()
         {
             var userId = UserId(NewUser());
             int sale = PostAd(userId, Adv.GetForSalePurpose(), 3, 1m);
@@ -260,7 +260,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job17_SearchKeepsWithinBounds()
+        public void SearchKeepsWithinBounds()
         {
             var userId = UserId(NewUser());
             int sale = Adv.GetForSalePurpose();
@@ -281,7 +281,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job18_Top10MostViewedWithinDates()
+        public void Top10MostViewedWithinDates()
         {
             var userId = UserId(NewUser());
             int sale = Adv.GetForSalePurpose();
@@ -302,7 +302,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job19_Images()
+        public void Images()
         {
             int id = PostAd(UserId(NewUser()), Adv.GetForSalePurpose(), 3, 1m);
             Assert.True(ImageGalleryBLL.Instance.AddImage(id, "/images/front.jpg"));
@@ -314,7 +314,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job20_Feedback()
+        public void Feedback()
         {
             var userName = NewUser();
             int id = PostAd(UserId(userName), Adv.GetForSalePurpose(), 3, 1m);
@@ -330,7 +330,7 @@ namespace PropertyExpress.Tests
         }
 
         [Fact]
-        public void Job21_RatingStoresStarTotal()
+        public void RatingStoresStarTotal()
         {
             var userName = NewUser();
             int id = PostAd(UserId(userName), Adv.GetForSalePurpose(), 3, 1m);
