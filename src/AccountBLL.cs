@@ -1,4 +1,3 @@
-using PropertyExpressSiteData = PropertyExpress.Site.Infra;
 using System.Data;
 using PropertyExpress.Site.Infra;
 

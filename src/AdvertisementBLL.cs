@@ -14,7 +14,7 @@ namespace PropertyExpress.Site.Business
     /// </summary>
     public sealed class AdvertisementBLL
     {
-        private PropertyExpress.Site.Infra.Advertisement.AdvertisementDAL _AdvDAL = new PropertyExpress.Site.Infra.Advertisement.AdvertisementDAL();
+        private AdvertisementDAL _AdvDAL = new AdvertisementDAL();
 
         /// <summary>
         /// Initializes a new instance of the AdvertisementBLL class.
