@@ -10,10 +10,8 @@ namespace PropertyExpress.Site.Business
     /// </summary>
     public class FeedbackBLL
     {
-        private FeedbackDAL _dal = new FeedbackDAL();
         private FeedbackDAL _fbDAL = new FeedbackDAL();
         private AccountDAL _acctDAL = new AccountDAL();
-        private Infra.Advertisement.AdvertisementDAL _advDAL = new Infra.Advertisement.AdvertisementDAL();
 
         #region Singlton pattern using poor man's synchronization
 
@@ -92,7 +90,6 @@ namespace PropertyExpress.Site.Business
         {
             try
             {
-                var userId = _acctDAL.GetMembership(userName);
                 return _fbDAL.SelectFeedbackByUserName(userName);
             }
             catch (Exception ex)

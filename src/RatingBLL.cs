@@ -68,7 +68,6 @@ namespace PropertyExpress.Site.Business
         {
             try
             {
-                var user = _acctDAL.GetMembership(userName);
                 _myRt.SelectRatingByUserName(userName);
                 return true;
             }
@@ -91,7 +90,6 @@ namespace PropertyExpress.Site.Business
         {
             try
             {
-                var myProperty = Db.Instance.GetContext();                
                 var myAdv = _advDAL.RetrieveAdvByid(adv_id);                
                 _myRt.SelectRateByAdv(myAdv.ADV_ID);
                 return true;
